@@ -127,6 +127,8 @@ namespace WordSnippet
 			}		
 		}
 
+		// Mono raises the folder watcher's events on several threads at once: one rebuild at a time.
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		private void FillMenu()
 		{
 			// we use a random number generator to generate a 
