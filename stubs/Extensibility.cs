@@ -6,7 +6,6 @@ namespace Extensibility
 
 	public enum ext_ConnectMode
 	{
-		ext_cm_AfterStartup,
 		ext_cm_Startup
 	}
 

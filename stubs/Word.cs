@@ -10,8 +10,7 @@ namespace Microsoft.Office.Interop.Word
 
 	public enum WdCollapseDirection
 	{
-		wdCollapseEnd,
-		wdCollapseStart
+		wdCollapseEnd
 	}
 
 	public class Application
