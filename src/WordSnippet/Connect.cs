@@ -211,21 +211,28 @@ namespace WordSnippet
 			{	
 				object readOnly = false;
 				object filename = path;
-				// A separate Word instance reads the snippet file, and it is quit below after the
-				// document is closed.
+				// A separate Word instance reads the snippet file, and it is quit below once the
+				// document is closed or reading it fails.
 				word.Application app = new word.ApplicationClass();
-				word.Document doc = (word.Document) app.Documents.Open(ref filename, ref omissing, ref oTrue, ref readOnly
-					, ref omissing, ref omissing, ref readOnly, ref omissing, ref omissing, ref omissing, ref omissing, ref readOnly, ref omissing, ref omissing, ref omissing, ref omissing);
+				string textClip;
+				try
+				{
+					word.Document doc = (word.Document) app.Documents.Open(ref filename, ref omissing, ref oTrue, ref readOnly
+						, ref omissing, ref omissing, ref readOnly, ref omissing, ref omissing, ref omissing, ref omissing, ref readOnly, ref omissing, ref omissing, ref omissing, ref omissing);
 			
-				//The text appears also to contain a paragraph mark
-				string textClip =  doc.Range(ref omissing, ref omissing).Text;
-				// Strip the final character
-				textClip = textClip.Substring(0,textClip.Length-1);
+					//The text appears also to contain a paragraph mark
+					textClip =  doc.Range(ref omissing, ref omissing).Text;
+					// Strip the final character
+					textClip = textClip.Substring(0,textClip.Length-1);
 							
-				//Close the document
-				doc.Close(ref readOnly, ref omissing, ref omissing); //close just the snippet doc, not the running instance of word
-				//Close the Word Application
-				app.Quit(ref readOnly, ref omissing, ref omissing);
+					//Close the document
+					doc.Close(ref readOnly, ref omissing, ref omissing); //close just the snippet doc, not the running instance of word
+				}
+				finally
+				{
+					//Close the Word Application, also when the file can't be opened or read
+					app.Quit(ref readOnly, ref omissing, ref omissing);
+				}
 				// we're in Outlook
 				try
 				{
