@@ -209,7 +209,6 @@ namespace WordSnippet
 			string path = hash[button.Tag].ToString();
 			if(File.Exists(path))
 			{	
-				object readOnly = false;
 				object filename = path;
 				// A separate Word instance reads the snippet file, and it is quit below once the
 				// document is closed or reading it fails.
@@ -217,8 +216,8 @@ namespace WordSnippet
 				string textClip;
 				try
 				{
-					word.Document doc = (word.Document) app.Documents.Open(ref filename, ref omissing, ref oTrue, ref readOnly
-						, ref omissing, ref omissing, ref readOnly, ref omissing, ref omissing, ref omissing, ref omissing, ref readOnly, ref omissing, ref omissing, ref omissing, ref omissing);
+					word.Document doc = (word.Document) app.Documents.Open(ref filename, ref omissing, ref oTrue, ref oFalse
+						, ref omissing, ref omissing, ref oFalse, ref omissing, ref omissing, ref omissing, ref omissing, ref oFalse, ref omissing, ref omissing, ref omissing, ref omissing);
 			
 					//The text appears also to contain a paragraph mark
 					textClip =  doc.Range(ref omissing, ref omissing).Text;
@@ -226,12 +225,12 @@ namespace WordSnippet
 					textClip = textClip.Substring(0,textClip.Length-1);
 							
 					//Close the document
-					doc.Close(ref readOnly, ref omissing, ref omissing); //close just the snippet doc, not the running instance of word
+					doc.Close(ref oFalse, ref omissing, ref omissing); //close just the snippet doc, not the running instance of word
 				}
 				finally
 				{
 					//Close the Word Application, also when the file can't be opened or read
-					app.Quit(ref readOnly, ref omissing, ref omissing);
+					app.Quit(ref oFalse, ref omissing, ref omissing);
 				}
 				// we're in Outlook
 				try
