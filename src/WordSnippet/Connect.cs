@@ -216,7 +216,7 @@ namespace WordSnippet
 				string textClip;
 				try
 				{
-					word.Document doc = (word.Document) app.Documents.Open(ref filename, ref omissing, ref oTrue, ref oFalse
+					word.Document doc = app.Documents.Open(ref filename, ref omissing, ref oTrue, ref oFalse
 						, ref omissing, ref omissing, ref oFalse, ref omissing, ref omissing, ref omissing, ref omissing, ref oFalse, ref omissing, ref omissing, ref omissing, ref omissing);
 			
 					//The text appears also to contain a paragraph mark
